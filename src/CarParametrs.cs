@@ -1,0 +1,83 @@
+using UnityEngine;
+
+/// <summary>
+/// Reads upgrade levels and active add-ons for CarID into the stats that ControllerCar copies in
+/// its Awake.
+/// </summary>
+public class CarParametrs : MonoBehaviour {
+	public int CarID;
+	public int CarSpeed;
+	public float CarAcceleration;
+	public float CarBreak;
+	public float CarHandling;
+	public float CarHealth;
+	public bool JumpStatus;
+	public int JumpTime;
+	public bool BoostStatus;
+	public int BoostTime;
+
+	private CarsData _CarsData=new CarsData();
+	
+	/// <summary>
+	/// Must run before ControllerCar.Awake reads the fields, since all values start from zero.
+	/// </summary>
+	public void ReadParametrs()
+	{
+		CarPropery ssss;
+		PartStatus tempStatus;
+		Addon[] thisCarAddons=CarsSettings.Inst.GetAddonsList(CarID);
+		
+		tempStatus=_CarsData.GetCarAddonStatus(CarID,CarPropery._Boost);
+		BoostStatus=false;BoostTime=0;
+		
+		if(tempStatus==PartStatus._Active)
+		{
+			BoostStatus=true;
+			ssss=CarPropery._Boost;
+			BoostTime=thisCarAddons[5].Data;
+		}
+		
+		tempStatus=_CarsData.GetCarAddonStatus(CarID,CarPropery._Jump);
+		JumpStatus=false;JumpTime=0;
+		if(tempStatus==PartStatus._Active)
+		{
+			JumpStatus=true;
+			ssss=CarPropery._Jump;
+			// An active jump add-on also overwrites BoostTime with the jump value.
+			JumpTime=BoostTime=thisCarAddons[6].Data;
+		}
+
+		ssss=CarPropery._Speed;
+		CarSpeed=CarsSettings.Inst.GetCarElementData(CarID,ssss,_CarsData.CarLevel(CarID,ssss))+AddonsData(ssss);
+		ssss=CarPropery._Acceleration;
+		float tempAceel=CarsSettings.Inst.GetCarElementData(CarID,ssss,_CarsData.CarLevel(CarID,ssss))+AddonsData(ssss);
+		// Despite the name this holds a time in seconds: max speed divided by the acceleration
+		// stat, e.g. speed 200 and acceleration 40 give 5 seconds to top speed.
+		CarAcceleration=CarSpeed/tempAceel;
+		
+		ssss=CarPropery._Break;
+		float tempBreak=(float)CarsSettings.Inst.GetCarElementData(CarID,ssss,_CarsData.CarLevel(CarID,ssss))+(float)AddonsData(ssss);
+		// Brake and handling stats are stored ten times larger, so 35 becomes 3.5.
+		CarBreak=tempBreak/10f;
+		
+		ssss=CarPropery._Steering;
+		CarHandling=(CarsSettings.Inst.GetCarElementData(CarID,ssss,_CarsData.CarLevel(CarID,ssss))+AddonsData(ssss))/10f;
+		
+		ssss=CarPropery._Health;
+		CarHealth=(float)CarsSettings.Inst.GetCarElementData(CarID,ssss,_CarsData.CarLevel(CarID,ssss))+(float)AddonsData(ssss);
+	}
+
+	/// <summary>
+	/// Indexes the add-on list by the enum value, so the list order must match CarPropery.
+	/// </summary>
+	private int AddonsData(CarPropery property)
+	{
+		if(_CarsData.GetCarAddonStatus(CarID,property)==PartStatus._Active)
+		{
+			Addon[] thisCarAddons=CarsSettings.Inst.GetAddonsList(CarID);
+			return thisCarAddons[(int)property].Data;
+		}
+		else
+			return 0;
+	}
+}
