@@ -3,12 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Order must match Controller_Input's pedal indices: 0 gas, 1 brake, 2 jump, 3 boost, 4 left, 5
-/// right.
-/// </summary>
-public enum PedalType { _Move, _Rewind, _Jump, _Boost, _LeftSteer, _RightSteer };
-
-/// <summary>
 /// Player car: speed curve, boost, jump, lane steering, collisions and health, and the speedometer.
 /// </summary>
 public class ControllerCar : Controller_Input {

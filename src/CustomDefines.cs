@@ -119,7 +119,7 @@ public enum MenuButton{
     _EngineUpgrade
 }
 
-public enum ControlType {GYRO,Button}
+public enum ControlType {_FromAccelerometer,Button}
 
 public enum TrafficGameMode
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public enum TrafficGameMode {_UnLimitedTime,_GetInDistanceInTimer,_TimerRace,_OpenWorldMode,_GetInDistance};
-public enum LevelName {san_francisco,ford_mustang};
 
 
 /// <summary>
