@@ -43,8 +43,7 @@ public class CarParametrs : MonoBehaviour {
 		{
 			JumpStatus=true;
 			ssss=CarPropery._Jump;
-			// An active jump add-on also overwrites BoostTime with the jump value.
-			JumpTime=BoostTime=thisCarAddons[6].Data;
+			JumpTime=thisCarAddons[6].Data;
 		}
 
 		ssss=CarPropery._Speed;

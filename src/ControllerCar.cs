@@ -101,6 +101,7 @@ public class ControllerCar : Controller_Input {
 		CarParametrs carParameters=GetComponent<CarParametrs>();
 		carParameters.ReadParametrs();
 		Effects=GetComponent<CarVisualEffects>();
+		Car_Sound=GetComponent<Car_Sound>();
 		Effects.ShowStops(false);
 		
 		MaxSpeed=carParameters.CarSpeed;

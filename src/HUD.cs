@@ -109,6 +109,7 @@ public class HUD : MonoBehaviour
         EventManager.AddListener<Vector3, bool>(GameEvent._Bot_BonusChecked, CheckedBotBonus);
         EventManager.AddListener(GameEvent._CarCrashed, CarCrashed);
         buttonSettings.onClick.AddListener(OnPause);
+        buttonSwitchCam.onClick.AddListener(_CameraController.SwitchCamera);
     }
 
     void OnDisable()
@@ -117,6 +118,7 @@ public class HUD : MonoBehaviour
         EventManager.RemoveListener<Vector3, bool>(GameEvent._Bot_BonusChecked, CheckedBotBonus);
         EventManager.RemoveListener(GameEvent._CarCrashed, CarCrashed);
         buttonSettings.onClick.RemoveAllListeners();
+        buttonSwitchCam.onClick.RemoveAllListeners();
     }
 
 
@@ -236,6 +238,7 @@ public class HUD : MonoBehaviour
 
         labelHealth.text = controllerCar.CarHealth.ToString();
         currentHealth = controllerCar.CurrentCarHealth;
+        InitButton();
     }
 
 

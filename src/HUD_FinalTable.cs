@@ -68,7 +68,7 @@ public class HUD_FinalTable : MonoBehaviour
             PlayerPrefs.SetInt("SessionRaceCount", 0);
         }
 
-        EventManager.Broadcast(GameEvent._HUD_Fade, 1, 0.5f, LoadHangar);
+        EventManager.Broadcast<int, float, UnityAction>(GameEvent._HUD_Fade, 1, 0.5f, LoadHangar);
     }
 
     public void ShowFinalTable(int score, int distance, int nearMiss, float hightSpeed, int twoWay, int XP, int currentHiScore)

@@ -102,7 +102,7 @@ public class HUD_RacePause : CommonSettings
         // scale.
         Time.timeScale = 1;
         SceneFader.ScreenToFade = 0;
-        EventManager.Broadcast(GameEvent._HUD_Fade, 1, 0.5f, LoadHangar);
+        EventManager.Broadcast<int, float, UnityAction>(GameEvent._HUD_Fade, 1, 0.5f, LoadHangar);
     }
 
     void LoadHangar()

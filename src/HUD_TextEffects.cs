@@ -19,5 +19,25 @@ public class HUD_TextEffects : MonoBehaviour
 
     public void DecHealth(int val)
     {
+        Text label;
+        if (Free.Count > 0)
+        {
+            label = Free[Free.Count - 1];
+            Free.RemoveAt(Free.Count - 1);
+        }
+        else
+        {
+            label = Instantiate<Text>(labelDecHealth, labelDecHealth.transform.parent);
+        }
+        label.text = "-" + val;
+        label.transform.position = labelDecHealth.transform.position;
+        label.transform.localScale = new Vector3(.5f, .5f, .5f);
+        label.gameObject.SetActive(true);
+        // The label grows and hides, then goes back to Free for the next loss.
+        label.transform.DOScale(1.2f, .5f).SetEase(Ease.OutBack).OnComplete(() =>
+        {
+            label.gameObject.SetActive(false);
+            Free.Add(label);
+        });
     }
 }

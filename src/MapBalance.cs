@@ -1,0 +1,9 @@
+/// <summary>
+/// Status of each map as saved, read back by LocalDataSaver.
+/// </summary>
+public class MapBalance
+{
+    static int[] Status;
+
+    public void ReadStatusFromDB(int[] status) => Status = status;
+}
