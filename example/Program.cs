@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Plays one race: holds the gas pedal and prints the HUD once a simulated second until the final
@@ -11,7 +10,7 @@ public static class Program
     public static void Main()
     {
         RaceScene.Register();
-        SceneManager.LoadScene(RaceScene.BuildIndex);
+        RaceScene.Load();
         Engine.Frame();
 
         RaceScene.Pedal(PedalType.Acceleration).OnPointerDown(null);

@@ -32,6 +32,15 @@ public static class RaceScene
     }
 
     /// <summary>
+    /// Loads the race as the hangar does: its loading screen (1) is the one the race fades out.
+    /// </summary>
+    public static void Load()
+    {
+        SceneFader.ScreenToFade = 1;
+        SceneManager.LoadScene(BuildIndex);
+    }
+
+    /// <summary>
     /// The player's car in this race, or null before InitPlayerCar has picked it.
     /// </summary>
     public static ControllerCar Car

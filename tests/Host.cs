@@ -3,7 +3,6 @@ using System.IO;
 using Facebook.Unity;
 using Firebase.Database;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -34,7 +33,12 @@ static class Host
     public static ControllerCar StartRace(TrafficGameMode mode = TrafficGameMode.OneWay)
     {
         Fresh(mode);
-        SceneManager.LoadScene(RaceScene.BuildIndex);
+        return Load();
+    }
+
+    public static ControllerCar Load()
+    {
+        RaceScene.Load();
         Engine.Frame();
         Engine.Frame();
         return RaceScene.Car;

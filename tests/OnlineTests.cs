@@ -15,7 +15,7 @@ public class OnlineTests
         Player("100");
         PlayerPrefs.SetString("HI_SCORE_USER", "0:70:0");
         Seed("users/100/hiscore/1", 50);
-        Load();
+        Host.Load();
 
         Assert.Equal(70L, Stored("users/100/hiscore/1"));
         CrashAndFinish();
@@ -29,7 +29,7 @@ public class OnlineTests
         PlayerPrefs.SetString("HI_SCORE_USER", "0:70:0");
         Seed("users/100/hiscore/0", 5000);
         Seed("users/100/hiscore/1", 500);
-        Load();
+        Host.Load();
         CrashAndFinish();
 
         Assert.Equal(5000L, Stored("users/100/hiscore/0"));
@@ -42,7 +42,7 @@ public class OnlineTests
         Player("100", new FacebookUser("201", "Ann", "Lee"), new FacebookUser("202", "Bob", "Ray"));
         Seed("users/201/hiscore/0", 9500);
         Seed("users/202/hiscore/0", 9400);
-        Load();
+        Host.Load();
 
         Assert.True(PlayerPrefs.HasKey("FB_Fr_LastUpdate"));
         Assert.Contains("\"hiscore\":9500", PlayerPrefs.GetString("FB_Friends"));
@@ -58,15 +58,15 @@ public class OnlineTests
     {
         Player("100", new FacebookUser("201", "Ann", "Lee"));
         Seed("users/201/hiscore/0", 9500);
-        Load();
+        Host.Load();
         Seed("users/201/hiscore/0", 9900);
 
-        Load();
+        Host.Load();
         Assert.Equal("9500", Rows()[0].labelScore.text);
         Assert.Contains("\"hiscore\":9500", PlayerPrefs.GetString("FB_Friends"));
 
         PlayerPrefs.SetString("FB_Fr_LastUpdate", DateTime.Now.AddHours(-3).ToBinary().ToString());
-        Load();
+        Host.Load();
         Assert.Equal("9900", Rows()[0].labelScore.text);
         Assert.Contains("\"hiscore\":9900", PlayerPrefs.GetString("FB_Friends"));
     }
@@ -78,7 +78,7 @@ public class OnlineTests
         FacebookAccount.HasSession = false;
         FacebookAccount.RequestPicks = new[] { "301" };
         Seed("users/201/hiscore/0", 9500);
-        Load();
+        Host.Load();
         PlayerData.Currency_DEC(GameCurrency.Heart, PlayerData.Currency_GET(GameCurrency.Heart));
         Crash();
         var window = RaceScene.Hud._HUD_FinalContinue;
@@ -100,7 +100,7 @@ public class OnlineTests
     {
         Host.Fresh();
         PlayerPrefs.SetInt("STATS_Distance", 9990);
-        Load();
+        Host.Load();
         Social.ReportedProgress.Remove("ACHIEVEMENT_DIST_10KM_ID");
         Social.ReportedScores.Remove("LEADERBOARD_SCORE_ID");
         int racer = Steps("ACHIEVEMENT_RACER_ID");
@@ -145,7 +145,7 @@ public class OnlineTests
         for (int race = 1; race <= 3; race++)
         {
             int shown = AdNetwork.InterstitialsShown;
-            Load();
+            Host.Load();
             CrashAndFinish();
             RaceScene.Hud.FinalTable.buttonExit.onClick.Invoke();
             Engine.Run(1f);
@@ -163,7 +163,7 @@ public class OnlineTests
         Host.Fresh();
         PlayerPrefs.SetInt(PlayerPrefsConst.pp_REMOVE_ADS, PlayerPrefsConst.pp_REMOVE_ADS_VALUE);
         PlayerPrefs.SetInt("SessionRaceCount", 2);
-        Load();
+        Host.Load();
         var hud = RaceScene.Hud;
         RaceScene.Pedal(PedalType.Acceleration).OnPointerDown(null);
         Engine.Run(1f);
@@ -191,7 +191,7 @@ public class OnlineTests
     {
         Player("100", new FacebookUser("201", "Ann", "Lee"));
         FacebookAccount.RequestPicks = new[] { "201", "301", "302" };
-        Load();
+        Host.Load();
         PlayerData.Currency_DEC(GameCurrency.Heart, PlayerData.Currency_GET(GameCurrency.Heart));
         int steps = Steps("YOUR_FB_FRIENDS_ACHIEVEMENT_ID");
         Crash();
@@ -218,13 +218,6 @@ public class OnlineTests
         FacebookAccount.LastName = "Racer";
         FacebookAccount.HasSession = true;
         FacebookAccount.Friends.AddRange(friends);
-    }
-
-    static void Load()
-    {
-        SceneManager.LoadScene(RaceScene.BuildIndex);
-        Engine.Frame();
-        Engine.Frame();
     }
 
     static void Crash()

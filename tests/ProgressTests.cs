@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ProgressTests
@@ -17,10 +16,7 @@ public class ProgressTests
             PlayerPrefs.SetString("UD_Resources", "2500:7:1:40");
         }
         for (int i = 0; i + 1 < saved.Length; i += 2) PlayerPrefs.SetString(saved[i], saved[i + 1]);
-        SceneManager.LoadScene(RaceScene.BuildIndex);
-        Engine.Frame();
-        Engine.Frame();
-        return RaceScene.Car;
+        return Host.Load();
     }
 
     static int[][] CarArrays(CarsData cars, int car) => new[]

@@ -14,8 +14,6 @@ namespace Facebook.Unity
         public static List<FacebookUser> Friends = new List<FacebookUser>();
         /// <summary>The friend ids the request dialog sends to; null (or none) means the player cancels.</summary>
         public static string[] RequestPicks;
-        /// <summary>How many times the app reported an activation (FB.ActivateApp).</summary>
-        public static int AppActivations;
 
         /// <summary>No account, no session, no friends, and the SDK not initialised.</summary>
         public static void Reset()
@@ -24,7 +22,6 @@ namespace Facebook.Unity
             HasSession = false;
             Friends = new List<FacebookUser>();
             RequestPicks = null;
-            AppActivations = 0;
             FB.IsInitialized = false;
         }
     }

@@ -45,11 +45,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Data.Strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Strings.ContainsKey(key);
 
-        public static void DeleteKey(string key)
-        {
-            if (Data.Ints.Remove(key) | Data.Strings.Remove(key)) Save();
-        }
-
         public static void DeleteAll()
         {
             store = new Store();
