@@ -33,7 +33,6 @@ public class HUD_TextEffects : MonoBehaviour
         label.transform.position = labelDecHealth.transform.position;
         label.transform.localScale = new Vector3(.5f, .5f, .5f);
         label.gameObject.SetActive(true);
-        // The label grows and hides, then goes back to Free for the next loss.
         label.transform.DOScale(1.2f, .5f).SetEase(Ease.OutBack).OnComplete(() =>
         {
             label.gameObject.SetActive(false);

@@ -38,7 +38,7 @@ public static class PlayerData
 
     public static void Currency_DEC(GameCurrency currency, int count)
     {
-        Currency[(int)currency] = Mathf.Max(0, Currency[(int)currency] - count);
+        Currency[(int)currency] -= count;
         SaveCurrency();
     }
 
@@ -46,7 +46,6 @@ public static class PlayerData
     {
         XP += xp;
         new LocalDataSaver().SaveXP(XP);
-        EventManager.Broadcast(GameEvent._XPChanged);
     }
 
     public static void InitXP(int xp) => XP = xp;
@@ -62,17 +61,15 @@ public static class PlayerData
         saver.SaveActiveCar(ActiveCar);
     }
 
-    public static void SetActiveCarFromDB(int car) => ActiveCar = Mathf.Clamp(car, 0, CarsCount - 1);
+    public static void SetActiveCarFromDB(int car) => ActiveCar = car;
 
     public static void ReadDataFromDB(int[] data)
     {
         System.Array.Copy(data, Currency, Mathf.Min(data.Length, Currency.Length));
-        EventManager.Broadcast(GameEvent._UpdateCurrency);
     }
 
     static void SaveCurrency()
     {
         new LocalDataSaver().SaveResurces(Currency);
-        EventManager.Broadcast(GameEvent._UpdateCurrency);
     }
 }

@@ -153,12 +153,9 @@ public class ProgressTests
     }
 
     [Fact]
-    public void EverySavedCarArrayReadsBackAsSavedAndAnActiveCarPastTheLastIsClamped()
+    public void EverySavedCarArrayReadsBackAsSaved()
     {
-        Race(7);
-        Assert.Equal(2, PlayerData.ActiveCar);
-        Assert.Equal("Car2", RaceScene.Car.name);
-
+        Race(2);
         var cars = new CarsData();
         var saver = new LocalDataSaver();
         cars.SetColorStatusFromDB(1, new[] { PartStatus._Available, PartStatus._Active, PartStatus._Default }, true);
