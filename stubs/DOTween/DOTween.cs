@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, OutQuad, OutBack }
+    public enum Ease { OutQuad, OutBack }
 
     public delegate void TweenCallback();
 
@@ -50,7 +50,6 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear: return p;
                 case Ease.OutBack: { const float s = 1.70158f; p -= 1; return p * p * ((s + 1) * p + s) + 1; }
                 default: return -p * (p - 2);
             }
@@ -84,14 +83,13 @@ namespace DG.Tweening
             tweens.RemoveAll(t => t.killed);
         }
 
-        internal static int Kill(Object target, bool complete)
+        internal static int Kill(Object target)
         {
             int n = 0;
-            foreach (var t in tweens.ToArray())
+            foreach (var t in tweens)
                 if (!t.killed && ReferenceEquals(t.target, target))
                 {
                     n++;
-                    if (complete) { if (!t.started) t.begin(); t.apply(1); t.Complete(); }
                     t.killed = true;
                 }
             return n;
@@ -113,7 +111,7 @@ namespace DG.Tweening
             DOTween.To(target, () => target.alpha, v => target.alpha = v, (a, b, p) => a + (b - a) * p, endValue, duration);
 
         /// <summary>Kills the target's tweens; with complete they first jump to their end and call OnComplete.</summary>
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+        public static int DOKill(this Component target) => DOTween.Kill(target);
     }
 
     public static class TweenSettingsExtensions

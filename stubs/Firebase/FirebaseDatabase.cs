@@ -128,8 +128,6 @@ namespace Firebase.Database
             this.path = path;
         }
 
-        public string Key => path.Length == 0 ? null : path[path.Length - 1];
-
         public DatabaseReference Child(string pathString)
         {
             string[] keys = pathString.Split('/', StringSplitOptions.RemoveEmptyEntries);
@@ -144,19 +142,16 @@ namespace Firebase.Database
 
         public Task<DataSnapshot> GetValueAsync()
         {
-            return Task.FromResult(new DataSnapshot(Key, database.Get(path)));
+            return Task.FromResult(new DataSnapshot(database.Get(path)));
         }
     }
 
     public class DataSnapshot
     {
-        internal DataSnapshot(string key, object value)
+        internal DataSnapshot(object value)
         {
-            Key = key;
             Value = value;
         }
-
-        public string Key { get; }
 
         /// <summary>long, double, string, bool, or Dictionary&lt;string, object&gt; for a node; null when empty.</summary>
         public object Value { get; }
