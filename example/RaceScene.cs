@@ -32,11 +32,13 @@ public static class RaceScene
     }
 
     /// <summary>
-    /// Loads the race as the hangar does: its loading screen (1) is the one the race fades out.
+    /// Loads the race as the hangar does: its loading screen (1) is the one the race fades out, and
+    /// the picked level is the one RaceLoadControl loads.
     /// </summary>
     public static void Load()
     {
         SceneFader.ScreenToFade = 1;
+        GameSettings.CurrentLevelName = LevelName._City;
         SceneManager.LoadScene(BuildIndex);
     }
 
@@ -146,8 +148,8 @@ public static class RaceScene
             visuals.CurrentCarAddons[1] = new Addons { Type = CarPropery._Jump, Obj = Obj("JumpAddon", visualParts.transform) };
 
             car.AddComponent<Car_Sound>().Sources = Sources(car.transform, 6);
-            car.AddComponent<CarRoadChecker>();
-            var box = car.AddComponent<BoxCollider>();
+            body.AddComponent<CarRoadChecker>();
+            var box = body.AddComponent<BoxCollider>();
             box.size = new Vector3(2, 1.5f, 4.5f);
 
             var controller = car.AddComponent<ControllerCar>();
@@ -202,30 +204,31 @@ public static class RaceScene
         Road.RoadLine = new Transform[8];
         Road.RoadUp = new Transform[2];
         Road.RoadDown = new Transform[2];
-        for (int i = 0; i < Road.RoadLine.Length; i++) Road.RoadLine[i] = RoadPart("RoadLine" + i, holder.transform, RoadType._Line, 0);
-        for (int i = 0; i < Road.RoadUp.Length; i++) Road.RoadUp[i] = RoadPart("RoadUp" + i, holder.transform, RoadType._Up, 5);
-        for (int i = 0; i < Road.RoadDown.Length; i++) Road.RoadDown[i] = RoadPart("RoadDown" + i, holder.transform, RoadType._Down, -5);
+        for (int i = 0; i < Road.RoadLine.Length; i++) Road.RoadLine[i] = RoadPart("RoadLine" + i, holder.transform, RoadType._Line);
+        for (int i = 0; i < Road.RoadUp.Length; i++) Road.RoadUp[i] = RoadPart("RoadUp" + i, holder.transform, RoadType._Up);
+        for (int i = 0; i < Road.RoadDown.Length; i++) Road.RoadDown[i] = RoadPart("RoadDown" + i, holder.transform, RoadType._Down);
 
-        Road.CurrentRoad = RoadPart("RoadStart", holder.transform, RoadType._Line, 0);
+        Road.CurrentRoad = RoadPart("RoadStart", holder.transform, RoadType._Line);
         Road.CurrentRoad.position = new Vector3(0, 0, -RoadLength / 2);
         Road.CurrentRoad.gameObject.tag = "busy";
         Road.CurrentRoad.gameObject.SetActive(true);
     }
 
-    static Transform RoadPart(string name, Transform parent, RoadType type, float rise)
+    static Transform RoadPart(string name, Transform parent, RoadType type)
     {
         var part = Obj(name, parent);
         part.tag = "free";
         var marker = part.AddComponent<RoadMarker>();
         marker.RType = type;
         marker.ChangeRoadMarker = Obj("ChangeRoadMarker", part.transform);
-        marker.ChangeRoadMarker.transform.localPosition = new Vector3(0, rise / 2, RoadLength / 2);
+        marker.ChangeRoadMarker.transform.localPosition = new Vector3(0, 0, RoadLength / 2);
         var box = marker.ChangeRoadMarker.AddComponent<BoxCollider>();
         box.size = new Vector3(20, 30, 1);
         box.isTrigger = true;
         marker.ConnectPoint = Obj("ConnectPoint", part.transform).transform;
-        marker.ConnectPoint.localPosition = new Vector3(0, rise, RoadLength);
-        float edge = PlayerData.GetRoadLinePosition(3) + 2;
+        marker.ConnectPoint.localPosition = new Vector3(0, 0, RoadLength);
+        // The inner faces stand just inside the body's side when ControllerCar clamps it at the outer line.
+        float edge = PlayerData.GetRoadLinePosition(3) + 1.4f;
         foreach (var side in new[] { "RoadLeft", "RoadRight" })
         {
             var wall = Child<BoxCollider>(side, part.transform);

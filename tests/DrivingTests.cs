@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -30,16 +31,20 @@ public class DrivingTests
     }
 
     [Fact]
-    public void TiltAndGamepadSteerTheCarAndTheRoadEdgesClampItWhileScrapingCostsHealth()
+    public void TiltAndGamepadSteerTheCarAndTheRoadEdgesClampItWhileScrapingCostsHealthAndLogsTheEdge()
     {
         var car = Host.StartRace();
         PlayerData.CurrentControlType = ControlType._FromAccelerometer;
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
         try
         {
             Input.acceleration = new Vector3(0.3f, 0, 0);
             Engine.Run(0.5f);
             Assert.True(car.CarTransform.localPosition.x > 1.7f);
             Assert.Equal(car.CarHealth, car.CurrentCarHealth);
+            Assert.Equal("", log.ToString());
 
             Engine.Run(2f);
             Assert.Equal(PlayerData.GetRoadLinePosition(3), car.Target.localPosition.x);
@@ -47,6 +52,7 @@ public class DrivingTests
             Assert.True(car.Effects.RightSideSparks.isPlaying);
             float health = car.CurrentCarHealth;
             Assert.InRange(health, 80, 99);
+            Assert.Equal(new[] { "RIGHT" }, Lines(log));
 
             Input.joystickNames = new[] { "Gamepad" };
             Input.SetAxis("Horizontal", -1);
@@ -58,11 +64,18 @@ public class DrivingTests
             Assert.InRange(car.CarTransform.localPosition.x, -4.5f, -4.2f);
             Assert.True(car.Effects.LeftSideSparks.isPlaying);
             Assert.True(car.CurrentCarHealth < health);
+            Assert.Equal(new[] { "RIGHT", "LEFT" }, Lines(log));
         }
         finally
         {
+            Console.SetOut(console);
             Input.SetAxis("Horizontal", 0);
         }
+    }
+
+    static string[] Lines(StringWriter log)
+    {
+        return log.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
     }
 
     [Fact]

@@ -102,12 +102,14 @@ public class OnlineTests
         PlayerPrefs.SetInt("STATS_Distance", 9990);
         Host.Load();
         Social.ReportedProgress.Remove("ACHIEVEMENT_DIST_10KM_ID");
+        Social.ReportedProgress.Remove("ACHIEVEMENT_NIGHT_DRIVING_ID");
         Social.ReportedScores.Remove("LEADERBOARD_SCORE_ID");
         int racer = Steps("ACHIEVEMENT_RACER_ID");
         CrashAndFinish();
 
         Assert.Equal(racer + 1, Steps("ACHIEVEMENT_RACER_ID"));
         Assert.Equal(100.0, Social.ReportedProgress["ACHIEVEMENT_DIST_10KM_ID"]);
+        Assert.Equal(100.0, Social.ReportedProgress["ACHIEVEMENT_NIGHT_DRIVING_ID"]);
         Assert.Equal(long.Parse(RaceScene.Hud.FinalTable.labelScore.text), Social.ReportedScores["LEADERBOARD_SCORE_ID"]);
     }
 
