@@ -25,11 +25,13 @@ public class BotGenerator : MonoBehaviour
     void OnEnable()
     {
         EventManager.AddListener<ControllerCar>(GameEvent._PlayerCarController, ConnectToActiveCar);
+        EventManager.AddListener(GameEvent._CarCrashed, PlaceTraffic);
     }
 
     void OnDisable()
     {
         EventManager.RemoveListener<ControllerCar>(GameEvent._PlayerCarController, ConnectToActiveCar);
+        EventManager.RemoveListener(GameEvent._CarCrashed, PlaceTraffic);
     }
 
     void ConnectToActiveCar(ControllerCar car)
@@ -42,11 +44,21 @@ public class BotGenerator : MonoBehaviour
             LineSpeed[i] = Random.Range(MinBotSpeed, MaxBotSpeed);
 
         Traffic = new BotCar[Bots.Length];
-        float ahead = FirstBotDistance;
         for (int i = 0; i < Bots.Length; i++)
-        {
             Traffic[i] = Bots[i].GetComponent<BotCar>();
-            PlaceBot(Traffic[i], ahead);
+        PlaceTraffic();
+    }
+
+    /// <summary>
+    /// Starts the traffic over ahead of the car, at the start and after a crash, so that no bot is
+    /// left just behind the car while it starts again from a stop.
+    /// </summary>
+    void PlaceTraffic()
+    {
+        float ahead = FirstBotDistance;
+        foreach (BotCar bot in Traffic)
+        {
+            PlaceBot(bot, ahead);
             ahead += Random.Range(MinGap, MaxGap);
         }
     }

@@ -201,9 +201,15 @@ public class HudTests
     }
 
     [Fact]
-    public void UsingAHeartInTheContinueWindowContinuesTheRaceWithFullHealth()
+    public void UsingAHeartInTheContinueWindowContinuesTheRaceWithFullHealthAndNoBotBehindHitsTheRestart()
     {
-        var car = CrashIntoTrafficUntilTheContinueWindowOpens();
+        var car = Host.StartRace();
+        Input.acceleration = new Vector3(0.3f, 0, 0);
+        Engine.Run(1f);
+        RaceScene.Traffic.Bots[0].transform.position = car.CarTransform.position - car.CarTransform.forward * 9.4f;
+        car.CurrentCarHealth = 1;
+        RunUntil(() => Continue.objWindow.activeSelf, 3);
+        Input.acceleration = Vector3.zero;
         int hearts = PlayerData.Currency_GET(GameCurrency.Heart);
 
         Continue.buttonUse1heart.onClick.Invoke();
