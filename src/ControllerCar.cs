@@ -460,7 +460,6 @@ public class ControllerCar : Controller_Input {
 		if(CarSpeed>100&&side!=CarSide.Left&&side!=CarSide.Right)
 		{
 			CurrentCarHealth=0;
-			StartCoroutine(FinalMover());
 			if(!CameraInCar)Effects.InBotColision(true);
 			else Effects.InCarBotColision(true);
 		}

@@ -44,9 +44,9 @@ public class FriendsConroller_UI : MonoBehaviour
         bool isMe = false;
         foreach (var user in bestFriends)
         {
-            isMe = (user.id == FBManager.MyID);
-            // The last visible row is kept for the player, so a player ranked below it still shows
-            // up; with 5 rows, 4 friends plus the player.
+            isMe = isMe || (user.id == FBManager.MyID);
+            // While the player is not shown yet, the last visible row is kept for the player, so a
+            // player ranked below it still shows up; with 5 rows, 4 friends plus the player.
             if (index == max_visible_user-1 && !isMe)
             {
                 continue;

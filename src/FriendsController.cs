@@ -164,9 +164,7 @@ public class FriendsController
                         carScore = user.HiScore.Where(s => s.carid == carID).First();
                         currentIndex = user.HiScore.FindIndex(s => s.carid == carID);
                     }
-                    // With a period of 60, an existing score is read again only 120 minutes after
-                    // the last run, because s_dateTime already adds one period.
-                    if (!userPresent || (userPresent && s_dateTime.AddMinutes(UpdatePeriod) < DateTime.Now))
+                    if (!userPresent || (userPresent && s_dateTime < DateTime.Now))
                     {
                         db.ReadHiScore(carID, user.ID, (int index, string fbid, int hiscore) =>
                         {

@@ -228,7 +228,7 @@ public class HUD : MonoBehaviour
         controllerCar.Effects.BrokenGlass = BrokenGlass;
         controllerCar.Effects.BrokenGlassLight = BrokenGlassLight;
 
-        Addon[] _addon = CarsSettings.Inst.GetAddonsList(CarsSettings.Inst.CarCount - 1);
+        Addon[] _addon = CarsSettings.Inst.GetAddonsList(PlayerData.ActiveCar);
         if (_addon != null)
         {
             // Indexes 6 and 5 of the addon list must hold the jump and boost limits.

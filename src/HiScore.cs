@@ -33,15 +33,13 @@ public class HiScore
     }
     public void firebase_SetDBHiScore(int carid, int score)
     {
-        // The bound check covers only the write; the comparison below still indexes with carid and
-        // throws when it is out of range.
         if (carid < DBHiScore.Length)
         {
             DBHiScore[carid] = score;
         }
         // When the local best beats the stored database value, the higher local score is written
         // back.
-        if (CarsHiScore[carid] > DBHiScore[carid])
+        if (carid < DBHiScore.Length && GetCarHiScore(carid) > DBHiScore[carid])
         {
             //rewrite more hiscore
             DBController db = new DBController();

@@ -93,12 +93,12 @@ public class RoadGenerator : MonoBehaviour
             else
             {
                 // After an up piece only a down piece can follow, so the road comes back to the
-                // same level.
+                // same level; an up piece is placed only while a down piece is free to follow it.
                 if (roadMarker.RType != RoadType._Up)
                 {
                     do
                     {
-                        if (Random.value > 0.5f)
+                        if (Random.value > 0.5f || !System.Array.Exists(RoadDown, road => road.tag == "free"))
                         {
                             CurrentRoad = RoadLine[Random.Range(0, RoadLine.Length)];
                         }

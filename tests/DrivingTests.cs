@@ -88,7 +88,8 @@ public class DrivingTests
             var hud = RaceScene.Hud;
             Assert.True(car.BoostStatus && car.JumpStatus);
             float boostFull = hud.BoostMeter.fillAmount, jumpFull = hud.JumpMeter.fillAmount;
-            Assert.True(boostFull > 0 && jumpFull > 0);
+            Assert.Equal(0.75f, boostFull, 3);
+            Assert.Equal(0.75f, jumpFull, 3);
             Tilt(0.5f, 0.4f);
 
             var boost = Press(PedalType.Boost);
@@ -292,6 +293,18 @@ public class DrivingTests
         }
         Assert.False(pieces.Single(p => p.name == "RoadStart").gameObject.activeSelf);
         Assert.True(active[0].ConnectPoint.position.z > carZ - RaceScene.RoadLength);
+
+        RaceScene.Road.RoadDown = new[] { RaceScene.Road.RoadDown[0] };
+        var placing = System.Threading.Tasks.Task.Run(() =>
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                var next = pieces.Where(p => p.gameObject.activeSelf && p.ChangeRoadMarker.activeSelf).OrderBy(p => p.transform.position.z).First();
+                next.ChangeRoadMarker.SetActive(false);
+                EventManager.Broadcast<GameObject>(GameEvent._CreateNextRoadPart, next.gameObject);
+            }
+        });
+        Assert.True(placing.Wait(5000));
     }
 
     static PartStatus[] SetBoostAndJump(PartStatus status)

@@ -20,6 +20,12 @@ public class OnlineTests
         Assert.Equal(70L, Stored("users/100/hiscore/1"));
         CrashAndFinish();
         Assert.Equal(long.Parse(RaceScene.Hud.FinalTable.labelScore.text), Stored("users/100/hiscore/0"));
+
+        PlayerPrefs.SetString("HI_SCORE_USER", "0:80");
+        Seed("users/100/hiscore/2", 10);
+        Host.Load();
+        Assert.Equal(80L, Stored("users/100/hiscore/1"));
+        Assert.Equal(10L, Stored("users/100/hiscore/2"));
     }
 
     [Fact]
@@ -39,9 +45,12 @@ public class OnlineTests
     [Fact]
     public void FriendsBestsAreReadFromTheDatabaseCachedAndShownInTheLeaderboardRows()
     {
-        Player("100", new FacebookUser("201", "Ann", "Lee"), new FacebookUser("202", "Bob", "Ray"));
+        Player("100", new FacebookUser("201", "Ann", "Lee"), new FacebookUser("202", "Bob", "Ray"),
+            new FacebookUser("203", "Cy", "Fox"), new FacebookUser("204", "Di", "Kim"));
         Seed("users/201/hiscore/0", 9500);
         Seed("users/202/hiscore/0", 9400);
+        Seed("users/203/hiscore/0", 2);
+        Seed("users/204/hiscore/0", 1);
         Host.Load();
 
         Assert.True(PlayerPrefs.HasKey("FB_Fr_LastUpdate"));
@@ -51,6 +60,7 @@ public class OnlineTests
         Assert.Equal(new[] { "Ann\tLee", "9500" }, new[] { rows[0].labelName.text, rows[0].labelScore.text });
         Assert.Equal(new[] { "Bob\tRay", "9400" }, new[] { rows[1].labelName.text, rows[1].labelScore.text });
         Assert.Equal(new[] { "Me\tRacer", RaceScene.Hud.FinalTable.labelScore.text }, new[] { rows[2].labelName.text, rows[2].labelScore.text });
+        Assert.Equal(new[] { "Di\tKim", "1" }, new[] { rows[4].labelName.text, rows[4].labelScore.text });
     }
 
     [Fact]
@@ -65,7 +75,7 @@ public class OnlineTests
         Assert.Equal("9500", Rows()[0].labelScore.text);
         Assert.Contains("\"hiscore\":9500", PlayerPrefs.GetString("FB_Friends"));
 
-        PlayerPrefs.SetString("FB_Fr_LastUpdate", DateTime.Now.AddHours(-3).ToBinary().ToString());
+        PlayerPrefs.SetString("FB_Fr_LastUpdate", DateTime.Now.AddMinutes(-90).ToBinary().ToString());
         Host.Load();
         Assert.Equal("9900", Rows()[0].labelScore.text);
         Assert.Contains("\"hiscore\":9900", PlayerPrefs.GetString("FB_Friends"));
