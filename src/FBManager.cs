@@ -24,9 +24,9 @@ public class FBManager
     /// </summary>
     public FBManager()
     {
-        MyID = PlayerPrefs.GetString("FB_ID");
-        MyName = PlayerPrefs.GetString("FB_NAME");
-        MyLastName = PlayerPrefs.GetString("FB_LASTNAME");
+        MyID = PlayerPrefs.GetString(PlayerPrefsConst.pp_FB_ID);
+        MyName = PlayerPrefs.GetString(PlayerPrefsConst.pp_FB_NAME);
+        MyLastName = PlayerPrefs.GetString(PlayerPrefsConst.pp_FB_LAST_NAME);
     }
 
     /// <summary>
@@ -135,7 +135,7 @@ public class FBManager
                     if (a.ContainsKey("user_id"))
                     {
                         MyID = a["user_id"].ToString();
-                        PlayerPrefs.SetString("FB_ID", MyID);
+                        PlayerPrefs.SetString(PlayerPrefsConst.pp_FB_ID, MyID);
                     }
                     GetLocalUserData();
                     ReadFriendsList(OnFriendListRecieved);
@@ -170,19 +170,19 @@ public class FBManager
                 if (player.ContainsKey("id"))
                 {
                     MyID = player["id"].ToString();
-                    PlayerPrefs.SetString("FB_ID", MyID);
+                    PlayerPrefs.SetString(PlayerPrefsConst.pp_FB_ID, MyID);
                 }
 
                 if (player.ContainsKey("first_name"))
                 {
                     MyName = player["first_name"].ToString();
-                    PlayerPrefs.SetString("FB_NAME", MyName);
+                    PlayerPrefs.SetString(PlayerPrefsConst.pp_FB_NAME, MyName);
                 }
 
                 if (player.ContainsKey("last_name"))
                 {
                     MyLastName = player["last_name"].ToString();
-                    PlayerPrefs.SetString("FB_LASTNAME", MyLastName);
+                    PlayerPrefs.SetString(PlayerPrefsConst.pp_FB_LAST_NAME, MyLastName);
                 }
             }
         });

@@ -126,9 +126,9 @@ public class FriendsController
         DateTime s_dateTime;
         int UpdatePeriod = Firebase_RemoteConfig.GetUpdateHiScorePeriod;
         Debug.Log("DEBUG MODE UPDATE PERIOD" + UpdatePeriod);
-        if (PlayerPrefs.HasKey("FB_Fr_LastUpdate"))
+        if (PlayerPrefs.HasKey(PlayerPrefsConst.pp_FacebookFriends_LastUpdate))
         {
-            long temp = Convert.ToInt64(PlayerPrefs.GetString("FB_Fr_LastUpdate"));
+            long temp = Convert.ToInt64(PlayerPrefs.GetString(PlayerPrefsConst.pp_FacebookFriends_LastUpdate));
             Debug.Log("LAST UPDATE DATA" + DateTime.FromBinary(temp));
             s_dateTime = DateTime.FromBinary(temp).AddMinutes(UpdatePeriod);
         }
@@ -198,7 +198,7 @@ public class FriendsController
             }
             // Stored when the reads are sent, not when they finish, so failed reads wait a full
             // period.
-            PlayerPrefs.SetString("FB_Fr_LastUpdate", DateTime.Now.ToBinary().ToString());
+            PlayerPrefs.SetString(PlayerPrefsConst.pp_FacebookFriends_LastUpdate, DateTime.Now.ToBinary().ToString());
         }
     }
     #endregion
@@ -250,15 +250,15 @@ public class FriendsController
         s_friends.friends = new List<FBUser>();
         s_friends.friends = FriendsList.Values.ToList();
         var saveFL = JsonUtility.ToJson(s_friends);
-        PlayerPrefs.SetString("FB_Friends", saveFL);
+        PlayerPrefs.SetString(PlayerPrefsConst.pp_FacebookFriends, saveFL);
     }
     public void ReadLocalFriendsList()
     {
-        if (!PlayerPrefs.HasKey("FB_Friends"))
+        if (!PlayerPrefs.HasKey(PlayerPrefsConst.pp_FacebookFriends))
         {
             return;
         }
-        var _jsonFLoad = PlayerPrefs.GetString("FB_Friends");
+        var _jsonFLoad = PlayerPrefs.GetString(PlayerPrefsConst.pp_FacebookFriends);
         FB_FriendLisToSave sss = JsonUtility.FromJson<FB_FriendLisToSave>(_jsonFLoad);
         // The list is cleared only after the saved JSON has parsed, so a parse failure keeps the
         // entries in memory.

@@ -45,7 +45,7 @@ public class HUD_FinalTable : MonoBehaviour
         ADSControl ads = new ADSControl(); ads.AdsBanner(false);
         // The race counter is kept in PlayerPrefs and is reset only after an ad reports success,
         // so after three races every exit tries to show an ad.
-        int rCount = PlayerPrefs.GetInt("SessionRaceCount"); rCount++; PlayerPrefs.SetInt("SessionRaceCount", rCount);
+        int rCount = PlayerPrefs.GetInt(PlayerPrefsConst.pp_CountRaceForADS); rCount++; PlayerPrefs.SetInt(PlayerPrefsConst.pp_CountRaceForADS, rCount);
         if (rCount >= 3)
         {
             new ADSControl().ShowInter(OnAdsEnd);
@@ -65,7 +65,7 @@ public class HUD_FinalTable : MonoBehaviour
     {
         if (status)
         {
-            PlayerPrefs.SetInt("SessionRaceCount", 0);
+            PlayerPrefs.SetInt(PlayerPrefsConst.pp_CountRaceForADS, 0);
         }
 
         EventManager.Broadcast<int, float, UnityAction>(GameEvent._HUD_Fade, 1, 0.5f, LoadHangar);

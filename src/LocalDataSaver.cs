@@ -178,7 +178,7 @@ public class LocalDataSaver
     public void SaveLocalHiScore(int carID)
     {
         HiScore hiscore = new HiScore();
-        SaveArrayInString(hiscore.GetAllHiScore(), "HI_SCORE_USER");
+        SaveArrayInString(hiscore.GetAllHiScore(), PlayerPrefsConst.pp_UserHiScore);
         var values = System.Enum.GetValues(typeof(TrafficGameMode));
         string save = string.Empty;       
         string s_delim = string.Empty;
@@ -189,20 +189,20 @@ public class LocalDataSaver
             save += $";{hiscore.GetModeHiScore(mode)}";
             s_delim = ";";
         }
-        PlayerPrefs.SetString("HI_SCORE_MODE", save);
+        PlayerPrefs.SetString(PlayerPrefsConst.pp_ModeHiScore, save);
     }
     void ReadLocalHiScore()
     {
-        int[] hArr = ReadStringToArray("HI_SCORE_USER");
+        int[] hArr = ReadStringToArray(PlayerPrefsConst.pp_UserHiScore);
         // A single saved score is skipped, since a length of 1 also stands for a missing key.
         if(hArr.Length > 1)
         {
             HiScore _h = new HiScore();
             _h.localDB_ReadHiScore(hArr);
         }
-        if (PlayerPrefs.HasKey("HI_SCORE_MODE"))
+        if (PlayerPrefs.HasKey(PlayerPrefsConst.pp_ModeHiScore))
         {
-            string data = PlayerPrefs.GetString("HI_SCORE_MODE");
+            string data = PlayerPrefs.GetString(PlayerPrefsConst.pp_ModeHiScore);
             HiScore _h = new HiScore();
             _h.localDB_ReadGameModeHiScore(data);
         }
