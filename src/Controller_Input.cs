@@ -60,8 +60,8 @@ public class Controller_Input : MonoBehaviour {
 	{
 		Pedals[(int)_type].Status=status;
 		Pedals[(int)_type].Data=pedal;
-		// Input is read only while the _Move pedal is registered as active.
-		if((int)_type==0)	PedalInited=status;
+		// Input is read only while the acceleration pedal is registered as active.
+		if(_type==PedalType.Acceleration)	PedalInited=status;
 	}
     
 	void Update()
@@ -73,16 +73,16 @@ public class Controller_Input : MonoBehaviour {
 		{
 			//_Speed
 			string valueMove="Speed";
-			string valueLeft="Break";
-			string valueJump="Nitro";
-			string valueRight="Jump";
+			string valueBreak="Break";
+			string valueNitro="Nitro";
+			string valueJump="Jump";
 			
 			// _Steering
 			if(PlayerData.CurrentControlType==ControlType._FromAccelerometer)
 				Axis_X=Input.acceleration.x*2;
 			else
 			{
-				int tempPedalID=4;
+				int tempPedalID=(int)PedalType.SteerLeft;
 				// Right is checked after left, so with both steering pedals held the car steers
 				// right.
 				if(Pedals[tempPedalID].Status 
@@ -91,7 +91,7 @@ public class Controller_Input : MonoBehaviour {
 					Axis_X=-1f;
 				}
 				
-				tempPedalID=5;
+				tempPedalID=(int)PedalType.SteerRight;
 				if(Pedals[tempPedalID].Status 
 					&& Pedals[tempPedalID].Data.Touched)
 				{
@@ -105,17 +105,17 @@ public class Controller_Input : MonoBehaviour {
 				Axis_X=Input.GetAxis("Horizontal");
 			}
 			//		Jump
-			Jump=Pedals[2].Status
-				&&(Pedals[2].Data.Touched
-				||Input.GetButton(valueRight));
-			//		Boost
-			Boost=Pedals[3].Status
-				&&(Pedals[3].Data.Touched
+			Jump=Pedals[(int)PedalType.Jump].Status
+				&&(Pedals[(int)PedalType.Jump].Data.Touched
 				||Input.GetButton(valueJump));
+			//		Boost
+			Boost=Pedals[(int)PedalType.Boost].Status
+				&&(Pedals[(int)PedalType.Boost].Data.Touched
+				||Input.GetButton(valueNitro));
 				
-			if(Pedals[0].Status)
+			if(Pedals[(int)PedalType.Acceleration].Status)
 			{
-				if (Pedals[0].Data.Touched||
+				if (Pedals[(int)PedalType.Acceleration].Data.Touched||
 					(Input.GetAxis(valueMove)>0||
 					Input.GetButton(valueMove)))
 				{
@@ -123,11 +123,11 @@ public class Controller_Input : MonoBehaviour {
 				}
 			}
 			// Brake is checked after gas, so pressing both gives -1.
-			if(Pedals[1].Status)
+			if(Pedals[(int)PedalType.Break].Status)
 			{
-				if (Pedals[1].Data.Touched
+				if (Pedals[(int)PedalType.Break].Data.Touched
 					||(Input.GetAxis(valueMove)<0
-					||Input.GetButton(valueLeft)))
+					||Input.GetButton(valueBreak)))
 				{
 					Axis_Y=-1;
 				}
