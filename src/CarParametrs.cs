@@ -23,7 +23,7 @@ public class CarParametrs : MonoBehaviour {
 	/// </summary>
 	public void ReadParametrs()
 	{
-		CarPropery ssss;
+		CarPropery property;
 		PartStatus tempStatus;
 		Addon[] thisCarAddons=CarsSettings.Inst.GetAddonsList(CarID);
 		
@@ -33,8 +33,7 @@ public class CarParametrs : MonoBehaviour {
 		if(tempStatus==PartStatus._Active)
 		{
 			BoostStatus=true;
-			ssss=CarPropery._Boost;
-			BoostTime=thisCarAddons[5].Data;
+			BoostTime=thisCarAddons[(int)CarPropery._Boost].Data;
 		}
 		
 		tempStatus=_CarsData.GetCarAddonStatus(CarID,CarPropery._Jump);
@@ -42,28 +41,27 @@ public class CarParametrs : MonoBehaviour {
 		if(tempStatus==PartStatus._Active)
 		{
 			JumpStatus=true;
-			ssss=CarPropery._Jump;
-			JumpTime=thisCarAddons[6].Data;
+			JumpTime=thisCarAddons[(int)CarPropery._Jump].Data;
 		}
 
-		ssss=CarPropery._Speed;
-		CarSpeed=CarsSettings.Inst.GetCarElementData(CarID,ssss,_CarsData.CarLevel(CarID,ssss))+AddonsData(ssss);
-		ssss=CarPropery._Acceleration;
-		float tempAceel=CarsSettings.Inst.GetCarElementData(CarID,ssss,_CarsData.CarLevel(CarID,ssss))+AddonsData(ssss);
+		property=CarPropery._Speed;
+		CarSpeed=CarsSettings.Inst.GetCarElementData(CarID,property,_CarsData.CarLevel(CarID,property))+AddonsData(property);
+		property=CarPropery._Acceleration;
+		float tempAceel=CarsSettings.Inst.GetCarElementData(CarID,property,_CarsData.CarLevel(CarID,property))+AddonsData(property);
 		// Despite the name this holds a time in seconds: max speed divided by the acceleration
 		// stat, e.g. speed 200 and acceleration 40 give 5 seconds to top speed.
 		CarAcceleration=CarSpeed/tempAceel;
 		
-		ssss=CarPropery._Break;
-		float tempBreak=(float)CarsSettings.Inst.GetCarElementData(CarID,ssss,_CarsData.CarLevel(CarID,ssss))+(float)AddonsData(ssss);
+		property=CarPropery._Break;
+		float tempBreak=CarsSettings.Inst.GetCarElementData(CarID,property,_CarsData.CarLevel(CarID,property))+AddonsData(property);
 		// Brake and handling stats are stored ten times larger, so 35 becomes 3.5.
 		CarBreak=tempBreak/10f;
 		
-		ssss=CarPropery._Steering;
-		CarHandling=(CarsSettings.Inst.GetCarElementData(CarID,ssss,_CarsData.CarLevel(CarID,ssss))+AddonsData(ssss))/10f;
+		property=CarPropery._Steering;
+		CarHandling=(CarsSettings.Inst.GetCarElementData(CarID,property,_CarsData.CarLevel(CarID,property))+AddonsData(property))/10f;
 		
-		ssss=CarPropery._Health;
-		CarHealth=(float)CarsSettings.Inst.GetCarElementData(CarID,ssss,_CarsData.CarLevel(CarID,ssss))+(float)AddonsData(ssss);
+		property=CarPropery._Health;
+		CarHealth=CarsSettings.Inst.GetCarElementData(CarID,property,_CarsData.CarLevel(CarID,property))+AddonsData(property);
 	}
 
 	/// <summary>

@@ -231,9 +231,8 @@ public class HUD : MonoBehaviour
         Addon[] _addon = CarsSettings.Inst.GetAddonsList(PlayerData.ActiveCar);
         if (_addon != null)
         {
-            // Indexes 6 and 5 of the addon list must hold the jump and boost limits.
-            MaxJumpTime = _addon[6].Data;
-            MaxBoostTime = _addon[5].Data;
+            MaxJumpTime = _addon[(int)CarPropery._Jump].Data;
+            MaxBoostTime = _addon[(int)CarPropery._Boost].Data;
         }
 
         labelHealth.text = controllerCar.CarHealth.ToString();
