@@ -135,7 +135,7 @@ public class ControllerCar : Controller_Input {
 		cur[0]=new Keyframe(0f,0f);
 		// The curve's time axis is seconds of throttle. With MinSpeed 50, MaxSpeed 200 and
 		// AccelerationTime 5, the minimum-speed key sits at 0.25 * 5 = 1.25 s.
-		float minSpeedKey=(float)MinSpeed/(float)MaxSpeed;
+		float minSpeedKey=MinSpeed/MaxSpeed;
 		MinSpeedTimeKey=minSpeedKey*AccelerationTime;
 
 		cur[1]=new Keyframe(minSpeedKey*AccelerationTime,MinSpeed);
@@ -162,7 +162,7 @@ public class ControllerCar : Controller_Input {
 		// Starts at the minimum-speed point so the car begins at MinSpeed, not from zero.
 		Acceleration=MinSpeedTimeKey;
 		Car_Sound.Play(Car_Sound.CarSoundType._Engine,false);
-		RoadMoverToCenter RM=(RoadMoverToCenter)gameObject.AddComponent(typeof(RoadMoverToCenter));
+		RoadMoverToCenter RM=gameObject.AddComponent<RoadMoverToCenter>();
 		RM.CarControll(this);
 	}
 	
