@@ -1,10 +1,7 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class DirectBuilder
 {
-    private static Dictionary<string,int> li;
-
 	/// <summary>
 	/// Maps a trigger tag to a direction; unknown tags give zero, the same as "Forward".
 	/// </summary>
