@@ -129,12 +129,12 @@ public class FBManager
                 // session.
                 if (FB.IsLoggedIn && (!result.Cancelled) && result.Error == null)
                 {
-                    IDictionary<string, object> a = result.ResultDictionary;
+                    IDictionary<string, object> resultData = result.ResultDictionary;
                     // The id from the login result is stored at once; GetLocalUserData overwrites
                     // it with the id from the profile call.
-                    if (a.ContainsKey("user_id"))
+                    if (resultData.ContainsKey("user_id"))
                     {
-                        MyID = a["user_id"].ToString();
+                        MyID = resultData["user_id"].ToString();
                         PlayerPrefs.SetString(PlayerPrefsConst.pp_FB_ID, MyID);
                     }
                     GetLocalUserData();
@@ -309,7 +309,7 @@ public class FBManager
                             totalReq = selectedFriends.Length;
                             for (int i = 0; i < selectedFriends.Length; i++)
                             {
-                                if (users.InviteSended(selectedFriends[i].ToString()))
+                                if (users.InviteSended(selectedFriends[i]))
                                 {
                                     newUsers++;
                                 }

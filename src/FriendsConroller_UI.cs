@@ -25,7 +25,7 @@ public class FriendsConroller_UI : MonoBehaviour
     }
     private void SetScore()
     {
-        UpdateDate((PlayerData.ActiveCar));
+        UpdateDate(PlayerData.ActiveCar);
     }
     private void UpdateDate(int carID)
     {

@@ -98,7 +98,7 @@ public class FriendsController
 
     public void AddUserFromFB(string id, string firstName, string LastName)
     {
-        FBUser user = new FBUser();
+        FBUser user;
         // Status moves from invite sent to accepted once the friend appears in Facebook's list,
         // meaning they installed the app.
         if (FriendsList.TryGetValue(id, out user))
@@ -146,7 +146,6 @@ public class FriendsController
             {
                 return;
             }
-            CarBalance car = new CarBalance();
             for (int c = 0; c < PlayerData.CarsCount; c++)
             {
                 int carID = c;
@@ -228,7 +227,7 @@ public class FriendsController
     {
         bool newUser = false;
 
-        FBUser user = new FBUser();
+        FBUser user;
         if (!FriendsList.TryGetValue(fb_id, out user))
         {
             Debug.Log("New user invited: " + fb_id);
@@ -247,7 +246,6 @@ public class FriendsController
     {
         FB_FriendLisToSave s_friends;
         s_friends = new FB_FriendLisToSave();
-        s_friends.friends = new List<FBUser>();
         s_friends.friends = FriendsList.Values.ToList();
         var saveFL = JsonUtility.ToJson(s_friends);
         PlayerPrefs.SetString(PlayerPrefsConst.pp_FacebookFriends, saveFL);
@@ -259,11 +257,11 @@ public class FriendsController
             return;
         }
         var _jsonFLoad = PlayerPrefs.GetString(PlayerPrefsConst.pp_FacebookFriends);
-        FB_FriendLisToSave sss = JsonUtility.FromJson<FB_FriendLisToSave>(_jsonFLoad);
+        FB_FriendLisToSave s_friends = JsonUtility.FromJson<FB_FriendLisToSave>(_jsonFLoad);
         // The list is cleared only after the saved JSON has parsed, so a parse failure keeps the
         // entries in memory.
         FriendsList.Clear();
-        foreach (var user in sss.friends)
+        foreach (var user in s_friends.friends)
         {
             FriendsList[user.ID] = user;    
         }
