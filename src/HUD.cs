@@ -178,9 +178,9 @@ public class HUD : MonoBehaviour
         ShowButtonWithEffect(objBoost);
         if (!controllerCar.BoostStatus)
         {
-            CanvasGroup cg_jump = objBoost.GetComponent<CanvasGroup>();
-            cg_jump.alpha = .4f;
-            cg_jump.blocksRaycasts = false;
+            CanvasGroup cg_boost = objBoost.GetComponent<CanvasGroup>();
+            cg_boost.alpha = .4f;
+            cg_boost.blocksRaycasts = false;
             BoostMeter.fillAmount = 0;
         }
         ShowButtonWithEffect(objBreak[(int)PlayerData.CurrentControlType]);

@@ -65,8 +65,8 @@ public class LocalDataSaver
                 var car_decals = ReadStringToArray(pp_CarPrefix + c + CarDataType._Decals);
                 if (car_decals.Length > 1)
                 {
-                    var decltatus = System.Array.ConvertAll(car_decals, value => (PartStatus)value);
-                    carsData.SetDecalStatusFromDB(c, decltatus);
+                    var declStatus = System.Array.ConvertAll(car_decals, value => (PartStatus)value);
+                    carsData.SetDecalStatusFromDB(c, declStatus);
                 }
                 var car_progres = ReadStringToArray(pp_CarPrefix + c + CarDataType._Upgrades);
                 if (car_progres.Length > 1)
